@@ -94,8 +94,10 @@ namespace UnityEngine
         /// <summary>The objects instantiated into the scene.</summary>
         public static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static bool reload;
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
         static readonly List<(IEnumerator routine, float until)> coroutines = new List<(IEnumerator, float)>();
+        static Action scene;
 
         public static bool Running => coroutines.Count > 0;
 
@@ -106,13 +108,14 @@ namespace UnityEngine
             behaviours.Clear();
             started.Clear();
             coroutines.Clear();
-            scene();
+            reload = false;
+            (Engine.scene = scene)();
         }
 
         /// <summary>
         /// One frame, step seconds after the last, with key down ('\0' for none): Start once on each
         /// new behaviour, Update on each, then each coroutine whose wait is over goes on to its next
-        /// yield.
+        /// yield; a scene that is asked for loads at the end.
         /// </summary>
         public static void Frame(char key, float step)
         {
@@ -126,6 +129,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour behaviour in behaviours.ToArray()) { Call(behaviour, "Update"); }
             due.ForEach(c => Resume(c.routine));
+            if (reload) { Load(scene); }
         }
 
         /// <summary>Runs the coroutine to its next yield, after which it waits that many seconds, or a frame.</summary>
@@ -152,7 +156,8 @@ namespace UnityEngine
         {
             public static Scene GetActiveScene() => new Scene();
 
-            public static void LoadScene(int buildIndex) { }
+            /// <summary>There is one scene; it loads anew at the end of the frame.</summary>
+            public static void LoadScene(int buildIndex) => Engine.reload = true;
         }
     }
 }

@@ -87,4 +87,22 @@ public class JobsTests
         Assert.Equal(count, Peg(Right).Count);
         Assert.False(Engine.Running);
     }
+
+    [Fact]
+    public void ResetLoadsTheSceneAnew()
+    {
+        Play("5s ", 2.0f);
+        Play("r", 2.0f);
+
+        Assert.True(Program.canvas.enabled);
+        Assert.Empty(Engine.objects);
+        Assert.Single(moves);
+
+        Play(" ", 2.0f);
+
+        // Three discs and the delay of 0.7 s again.
+        Assert.Equal(4.615, Peg(Left)[0], 0.001);
+        Assert.Equal(3, Engine.objects.Count);
+        Assert.Equal(0.7, moves[2] - moves[1], Step);
+    }
 }
