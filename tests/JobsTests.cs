@@ -33,7 +33,7 @@ public class JobsTests
         }
     }
 
-    /// <summary>The widths of the discs on the peg at x, bottom up, once they are seen to stand one on another.</summary>
+    /// <summary>The widths of the discs on the peg at x, bottom up, checked to stand one on another from y = -3.25.</summary>
     static List<float> Peg(float x)
     {
         List<Transform> discs = Engine.objects.Select(disc => disc.transform).Where(disc => disc.position.x == x).OrderBy(disc => disc.position.y).ToList();
