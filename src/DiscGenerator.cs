@@ -89,7 +89,7 @@ public class DiscGenerator : MonoBehaviour
                 // 3,2,1.
                 towers[0].Push(numDiscs - i);
 
-                Vector2 spawnPos = new Vector2(-5.82f, -3.25f + (i * 0.6485f));
+                Vector2 spawnPos = new Vector2(-5.82f, defHeight + (i * increment));
                 GameObject obj = Instantiate(discPrefab, spawnPos, Quaternion.Euler(new Vector2(0.0f, 0.0f)));
                 obj.transform.parent = transform;
                 obj.transform.localScale = initialScale;
