@@ -123,8 +123,8 @@ public class DiscGenerator : MonoBehaviour
                     // index is a one-based peg number.
                     if (numDiscs % 2 == 0 && i != 2)
                     {
-                        // Even count: left goes to right (index 3), middle goes to left via the
-                        // branch below.
+                        // Even count: left goes to middle (index 2), middle to right (index 3);
+                        // right goes to left via the branch below.
                         index = i + 2;
                     }
                     else if (numDiscs % 2 == 0)
