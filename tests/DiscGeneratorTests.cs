@@ -6,13 +6,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Drives the example's scene through the engine's frame loop with a fixed time step.</summary>
-public class JobsTests
+public class DiscGeneratorTests
 {
     const float Step = 0.05f;
     const float Left = -5.82f, Middle = 0.0f, Right = 5.82f;
     readonly List<float> moves = new List<float>();
 
-    public JobsTests() => Engine.Load(Program.Scene);
+    public DiscGeneratorTests() => Engine.Load(Program.Scene);
 
     /// <summary>One key a frame, then frames without a key until the seconds have gone by.</summary>
     void Play(string keys, float seconds)
